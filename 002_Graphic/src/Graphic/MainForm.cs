@@ -70,26 +70,26 @@ namespace Graphic
       switch (stage)
       {
           // provider's status
-          case Bridge.Stage.ProviderStarted:
+          case Bridge.Stage.ProviderReset:
               picProvider.Image = Properties.Resources.Disconnect;
               statusProvider.ForeColor = Color.Firebrick;
               statusProvider.Text = "connecting...";
               break;
 
-          case Bridge.Stage.ConnectedProvider:
+          case Bridge.Stage.ProviderReady:
               picProvider.Image = Properties.Resources.Connect;
               statusProvider.ForeColor = SystemColors.ControlText;
               statusProvider.Text = "connected";
               break;
 
           // consumer's status
-          case Bridge.Stage.ConsumerStarted:
+          case Bridge.Stage.ConsumerReset:
               picConsumer.Image = Properties.Resources.Disconnect;
               statusConsumer.ForeColor = Color.Firebrick;
               statusConsumer.Text = "connecting...";
               break;
 
-          case Bridge.Stage.ConnectedConsumer:
+          case Bridge.Stage.ConsumerReady:
               picConsumer.Image = Properties.Resources.Connect;
               statusConsumer.ForeColor = SystemColors.ControlText;
               statusConsumer.Text = "connected";
@@ -100,26 +100,26 @@ namespace Graphic
       // previous event on the same logger.
       switch (stage)
       {
-          case Bridge.Stage.ProviderStarted:
-          case Bridge.Stage.ConnectedProvider:
+          case Bridge.Stage.ProviderReset:
+          case Bridge.Stage.ProviderReady:
               providerLog.Log(stage.ToString());
               break;
 
-          case Bridge.Stage.ProviderEvent:
+          case Bridge.Stage.ProviderError:
               providerLog.LogOnce(stage.ToString() + '\t' + message);
               break;
 
-          case Bridge.Stage.ConsumerStarted:
-          case Bridge.Stage.ConnectedConsumer:
+          case Bridge.Stage.ConsumerReset:
+          case Bridge.Stage.ConsumerReady:
               consumerLog.Log(stage.ToString());
               break;
 
-          case Bridge.Stage.ConsumerEvent:
+          case Bridge.Stage.ConsumerError:
               consumerLog.LogOnce(stage.ToString() + '\t' + message);
               break;
 
-          case Bridge.Stage.Started:
-          case Bridge.Stage.Stopped:
+          case Bridge.Stage.DeliveryError:
+          case Bridge.Stage.TestConnError:
               otherLog.LogOnce(stage.ToString() + '\t' + message);
               break;
       }
