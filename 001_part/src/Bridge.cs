@@ -163,11 +163,18 @@ public class Bridge
     private void Run()
     {
         // The consumer loop runs on its own thread while the provider loop uses the calling
-        // thread. Both stop only when cont returns false.
-        var consumerThread = new Thread(ConsumerProcedure);
+        // thread. Both stop only when cont returns false; the consumer thread is a background
+        // one, so that the program still ends where its window closes without cancelling.
+        var consumerThread = new Thread(ConsumerProcedure) { IsBackground = true };
         consumerThread.Start();
         ProviderProcedure();
         consumerThread.Join();
+        // The watcher and the socket end with the run, so that a bridge restarted with new
+        // settings is the only one left delivering.
+        if (provider != null)
+            provider.Stop();
+        if (consumer != null)
+            consumer.Close();
     }
 
     /// <summary>
