@@ -88,6 +88,10 @@ public class BridgeTests
             Assert.Equal("{\"__CLASS\":\"Lnl_AccessEvent\",\"SerialNumber\":\"1\",\"Description\":\"say \\\"hi\\\" \\\\ \\u0001\"}", next());
             Assert.Equal("{\"__CLASS\":\"Lnl_AccessEvent\",\"SerialNumber\":\"2\"}", next());
             Assert.Equal("{}", next());
+
+            // A stopped run closes its socket, so that a restarted bridge is the only one left.
+            run.Dispose();
+            Assert.Null(reader.ReadLine());
         }
         listener.Stop();
     }

@@ -33,11 +33,21 @@ static class Ui
     }
 
     /// <summary>
+    /// Starts the window as a later start of the program does.
+    /// </summary>
+    public static Graphic.MainForm Start(out Thread thread)
+    {
+        SaveSettings();
+        thread = Run(() => Application.Run(new Graphic.MainForm()));
+        return Find<Graphic.MainForm>();
+    }
+
+    /// <summary>
     /// Saved settings whose links stay down, so that no test's bridge reaches another's.
     /// </summary>
-    public static void SaveSettings(int port)
+    public static void SaveSettings()
     {
-        Config.SaveConfig(new Bridge.Config("127.0.0.1", port)
+        Config.SaveConfig(new Bridge.Config("127.0.0.1", 1)
         {
             ProviderDomainHostname = "", ProviderHostname = "", ProviderUsername = "", ProviderPassword = ""
         });

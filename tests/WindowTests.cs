@@ -25,7 +25,7 @@ public class WindowTests
     [Fact]
     public void StartOpensTheWindowAndLogsLaunchAndEnd()
     {
-        Ui.SaveSettings(1);
+        Ui.SaveSettings();
         var before = LogLength();
         var thread = Ui.Run(() => typeof(Entry).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
         var form = Ui.Find<MainForm>();
@@ -80,26 +80,22 @@ public class WindowTests
     [Fact]
     public void SettingsAreChangedOnOkOnly()
     {
-        Ui.SaveSettings(1);
-        var thread = Ui.Run(() => Application.Run(new MainForm()));
-        var form = Ui.Find<MainForm>();
-
-        Ui.Click(form, "btnSetting");
-        var dialog = Ui.Find<ConfigForm>();
-        var port = (NumericUpDown)Ui.Child(dialog, "numConsumerPort");
-        Assert.Equal(1, Ui.Get(dialog, () => port.Value));
-        Ui.Do(dialog, () => port.Value = 2);
-        Ui.Click(dialog, "btnCancel");
-        Ui.Gone(dialog);
-        Assert.Equal(1, Config.LoadConfig().ConsumerPort);
+        var form = Ui.Start(out var thread);
 
         var before = LogLength();
-        Ui.Click(form, "btnSetting");
-        dialog = Ui.Find<ConfigForm>();
-        port = (NumericUpDown)Ui.Child(dialog, "numConsumerPort");
-        Ui.Do(dialog, () => port.Value = 2);
-        Ui.Click(dialog, "btnOK");
-        Ui.Gone(dialog);
+        void ChangePort(string button)
+        {
+            Ui.Click(form, "btnSetting");
+            var dialog = Ui.Find<ConfigForm>();
+            var port = (NumericUpDown)Ui.Child(dialog, "numConsumerPort");
+            Assert.Equal(1, Ui.Get(dialog, () => port.Value));
+            Ui.Do(dialog, () => port.Value = 2);
+            Ui.Click(dialog, button);
+            Ui.Gone(dialog);
+        }
+        ChangePort("btnCancel");
+        Assert.Equal(1, Config.LoadConfig().ConsumerPort);
+        ChangePort("btnOK");
         Assert.Equal(2, Config.LoadConfig().ConsumerPort);
         Ui.Wait(() => LogSince(before).Contains("\tApplySettings\t" + Config.LoadConfig() + "\n") ? "" : null);
         Ui.Exit(form, thread);
@@ -108,10 +104,8 @@ public class WindowTests
     [Fact]
     public void AutoStartupWritesTheRunValueAndIsRestored()
     {
-        Ui.SaveSettings(1);
         Config.SetValue("AutoStartup", 0);
-        var thread = Ui.Run(() => Application.Run(new MainForm()));
-        var form = Ui.Find<MainForm>();
+        var form = Ui.Start(out var thread);
         var box = (CheckBox)Ui.Child(form, "btnAuto");
         Assert.False(Ui.Get(form, () => box.Checked));
 
@@ -120,8 +114,7 @@ public class WindowTests
         Assert.Equal(Application.ExecutablePath, Registry.GetValue(runKey, "LenelBridge", null));
         Ui.Exit(form, thread);
 
-        thread = Ui.Run(() => Application.Run(new MainForm()));
-        form = Ui.Find<MainForm>();
+        form = Ui.Start(out thread);
         box = (CheckBox)Ui.Child(form, "btnAuto");
         Assert.True(Ui.Get(form, () => box.Checked));
         Ui.Do(form, () => box.Checked = false);
@@ -133,9 +126,7 @@ public class WindowTests
     [Fact]
     public void InfoShowsTheAboutDialog()
     {
-        Ui.SaveSettings(1);
-        var thread = Ui.Run(() => Application.Run(new MainForm()));
-        var form = Ui.Find<MainForm>();
+        var form = Ui.Start(out var thread);
 
         Ui.Click(form, "btnInfo");
         var dialog = Ui.Find<AboutDialog>();
@@ -151,9 +142,7 @@ public class WindowTests
     [Fact]
     public void MinimizingHidesTheWindowInTheTray()
     {
-        Ui.SaveSettings(1);
-        var thread = Ui.Run(() => Application.Run(new MainForm()));
-        var form = Ui.Find<MainForm>();
+        var form = Ui.Start(out var thread);
         var tray = (NotifyIcon)typeof(MainForm).GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
         Ui.Do(form, () => form.WindowState = FormWindowState.Minimized);
@@ -173,9 +162,7 @@ public class WindowTests
     [Fact]
     public void ClosingAsksAndQuitsOnYesOnly()
     {
-        Ui.SaveSettings(1);
-        var thread = Ui.Run(() => Application.Run(new MainForm()));
-        var form = Ui.Find<MainForm>();
+        var form = Ui.Start(out var thread);
         var asked = 0;
         // Runs after the program's own handler, once its question is answered.
         Ui.Do(form, () => form.FormClosing += (sender, e) => asked++);
