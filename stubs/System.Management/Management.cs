@@ -273,9 +273,7 @@ namespace System.Management
         /// </summary>
         public ManagementBaseObject GetMethodParameters(string methodName)
         {
-            Scope.Connect();
-            if (Path.Path != "Lnl_IncomingEvent" || methodName != "SendIncomingEvent")
-                throw new KeyNotFoundException("Not found: " + Path.Path + "." + methodName);
+            Method(methodName);
             var parameters = new PropertyDataCollection();
             parameters.Add("Source", null);
             parameters.Add("Description", null);
@@ -288,12 +286,23 @@ namespace System.Management
         /// </summary>
         public ManagementBaseObject InvokeMethod(string methodName, ManagementBaseObject inParameters, InvokeMethodOptions options)
         {
-            GetMethodParameters(methodName);
+            var folder = Method(methodName);
             var line = new StringBuilder("__CLASS=" + Path.Path);
             foreach (var parameter in inParameters.Properties)
                 line.Append('\t').Append(parameter.Name).Append('=').Append(parameter.Value);
-            File.AppendAllText(System.IO.Path.Combine(Scope.Connect(), "Lnl_Event"), line.Append('\n').ToString());
+            File.AppendAllText(System.IO.Path.Combine(folder, "Lnl_Event"), line.Append('\n').ToString());
             return null;
+        }
+
+        /// <summary>
+        /// Checks the link and the method, and gives the namespace's folder.
+        /// </summary>
+        private string Method(string methodName)
+        {
+            var folder = Scope.Connect();
+            if (Path.Path != "Lnl_IncomingEvent" || methodName != "SendIncomingEvent")
+                throw new KeyNotFoundException("Not found: " + Path.Path + "." + methodName);
+            return folder;
         }
     }
 
