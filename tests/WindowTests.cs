@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
 using Graphic;
 using Microsoft.Win32;
@@ -74,6 +75,8 @@ public class WindowTests
         Assert.Equal(new object[] { 2, "", "provider", "user", "secret", "127.0.0.1", 1 },
             new object[] { config.iConnectMode, config.ProviderDomainHostname, config.ProviderHostname, config.ProviderUsername,
                 config.ProviderPassword, config.ConsumerHost, config.ConsumerPort });
+        // The password is not kept in the registry as plain text.
+        Assert.DoesNotContain("secret", Encoding.UTF8.GetString((byte[])Config.GetValue("ProviderPassword")));
         Ui.Exit(form, thread);
     }
 

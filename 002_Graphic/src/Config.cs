@@ -1,4 +1,6 @@
 using System;
+using System.Security.Cryptography;
+using System.Text;
 using Microsoft.Win32;
 
 static class Config
@@ -53,8 +55,11 @@ static class Config
 		value = GetValue("ProviderUsername");
 		if (value != null) config.ProviderUsername = (string)value;
 
+		// The password is saved encrypted for the current user; a string is one saved in plain
+		// text by an earlier version.
 		value = GetValue("ProviderPassword");
-		if (value != null) config.ProviderPassword = (string)value;
+		if (value is byte[]) config.ProviderPassword = Encoding.UTF8.GetString(ProtectedData.Unprotect((byte[])value, null, DataProtectionScope.CurrentUser));
+		else if (value != null) config.ProviderPassword = (string)value;
 
 		value = GetValue("ConsumerHost");
 		if (value != null) config.ConsumerHost = (string)value;
@@ -73,7 +78,7 @@ static class Config
 		SetValue("ProviderDomainHostname", config.ProviderDomainHostname);
 		SetValue("ProviderHostname", config.ProviderHostname);
 		SetValue("ProviderUsername", config.ProviderUsername);
-		SetValue("ProviderPassword", config.ProviderPassword);
+		SetValue("ProviderPassword", ProtectedData.Protect(Encoding.UTF8.GetBytes(config.ProviderPassword), null, DataProtectionScope.CurrentUser));
 		SetValue("ConsumerHost", config.ConsumerHost);
 		SetValue("ConsumerPort", config.ConsumerPort);
 		SetValue("ConnectMode", config.iConnectMode);
