@@ -78,12 +78,15 @@ public class BridgeTests
                 "__CLASS=Lnl_AccessEvent\tSerialNumber=2\n");
 
             client.ReceiveTimeout = 15000;
-            var reader = new StreamReader(client.GetStream());
+            var stream = client.GetStream();
+            // Both events are in the socket before the first read, and each line read leaves the
+            // next one in the stream.
+            Thread.Sleep(1000);
             Func<string> next = () =>
             {
                 // The bridge's own test alarm may come first.
-                var line = reader.ReadLine();
-                return line.Contains("\"Lnl_IncomingEvent\"") ? reader.ReadLine() : line;
+                var line = stream.ReadLine();
+                return line.Contains("\"Lnl_IncomingEvent\"") ? stream.ReadLine() : line;
             };
             Assert.Equal("{\"__CLASS\":\"Lnl_AccessEvent\",\"SerialNumber\":\"1\",\"Description\":\"say \\\"hi\\\" \\\\ \\u0001\"}", next());
             Assert.Equal("{\"__CLASS\":\"Lnl_AccessEvent\",\"SerialNumber\":\"2\"}", next());
@@ -91,7 +94,7 @@ public class BridgeTests
 
             // A stopped run closes its socket, so that a restarted bridge is the only one left.
             run.Dispose();
-            Assert.Null(reader.ReadLine());
+            Assert.Null(stream.ReadLine());
         }
         listener.Stop();
     }

@@ -20,10 +20,15 @@ internal static class NetworkStreamExtension
 
     public static string ReadLine(this NetworkStream stream)
     {
-        // Each call builds a new reader, so bytes it buffered past the line are lost to the next
-        // call.
-        var reader = new StreamReader(stream, encoding);
-        return reader.ReadLine();
+        // Reads byte by byte up to the newline and buffers nothing past it, so the next call
+        // finds the following line still in the stream. Null at the end of the stream.
+        var line = new MemoryStream();
+        int b;
+        while ((b = stream.ReadByte()) != -1 && b != '\n')
+            line.WriteByte((byte)b);
+        if (b == -1 && line.Length == 0)
+            return null;
+        return encoding.GetString(line.ToArray()).TrimEnd('\r');
     }
 
 }
