@@ -170,10 +170,10 @@ namespace Graphic
 
 		private void workerQuery_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			// Assumes QueryDevice returned a list; an exception in DoWork leaves Result unreadable
-			// here.
-			var list = e.Result as List<Bridge.DeviceInfo>;
-			foreach (var i in list)
+			// Result is read only when DoWork ended without an exception, and the button is enabled
+			// again either way.
+			var list = e.Error == null ? e.Result as List<Bridge.DeviceInfo> : null;
+			foreach (var i in list ?? new List<Bridge.DeviceInfo>())
 			{
 				string[] data = new string[3] { i.Name, i.PanelID.ToString(), i.DeviceID.ToString() };
 				listDevice.Items.Add(new ListViewItem(data));
