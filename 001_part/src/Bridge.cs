@@ -276,8 +276,11 @@ public class Bridge
     {
         EventArrivedEventHandler handler = null;
         notify(Stage.ProviderReset, null);
-        // A new watcher is created on every reconnect; the event handler is attached only after
-        // Start and a successful alarm test.
+        // A new watcher is created on every reconnect, and the previous one is stopped first so
+        // that it delivers no more; the event handler is attached only after Start and a
+        // successful alarm test.
+        if (provider != null)
+            provider.Stop();
         provider = adapter.CreateEventWatcher("SELECT * FROM Lnl_Event");
         while (cont())
         {
@@ -312,6 +315,8 @@ public class Bridge
     private void ConnectConsumer()
     {
         notify(Stage.ConsumerReset, null);
+        if (consumer != null)
+            consumer.Close();
         consumer = new TcpClient();
         while (cont())
         {
