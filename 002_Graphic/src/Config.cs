@@ -33,6 +33,7 @@ static class Config
 			// never on fails.
 			rk.DeleteValue("LenelBridge");
 		}
+		rk.Close();
 	}
 
 	#region Config
