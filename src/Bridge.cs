@@ -74,14 +74,11 @@ public class Bridge
         public DeviceInfo(ManagementBaseObject obj)
         {
             // Readers expose their ID as "ReaderID", while other classes use "ID".
-            var isAcsReder = "Lnl_Reader" == obj["__CLASS"] as string;
-            var name = obj["Name"];
-            var panelID = obj["PanelID"];
-            var deviceID = obj[isAcsReder ? "ReaderID" : "ID"];
-            Name = name as string;
+            var isAcsReader = "Lnl_Reader" == obj["__CLASS"] as string;
+            Name = obj["Name"] as string;
             // An unboxing cast; it throws if the property is null or not an Int32.
-            PanelID = (int)panelID;
-            DeviceID = (int)deviceID;
+            PanelID = (int)obj["PanelID"];
+            DeviceID = (int)obj[isAcsReader ? "ReaderID" : "ID"];
         }
     }
 
@@ -93,7 +90,7 @@ public class Bridge
     public delegate void Notification(Stage stage, string message);
 
     /// <summary>
-    /// Constinue functor type.
+    /// Continue functor type.
     /// </summary>
     /// <returns>True to continue, false to interrupt</returns>
     public delegate bool Signal();
