@@ -91,8 +91,7 @@ static class Config
 	/// </summary>
 	public static bool IsFirstTime()
 	{
-		object value = GetValue("ConnectMode");
-		return value == null;
+		return GetValue("ConnectMode") == null;
 	}
 
 	#endregion

@@ -45,8 +45,7 @@ namespace Graphic
 
     private void workerBridge_DoWork(object sender, DoWorkEventArgs e)
     {
-			var c = Config.LoadConfig();
-			Bridge.Run(c, 
+			Bridge.Run(Config.LoadConfig(),
 				() => { return !workerBridge.CancellationPending; },
 				(Bridge.Stage stage, string message) =>
 				{
@@ -164,8 +163,7 @@ namespace Graphic
 
     private void workerQuery_DoWork(object sender, DoWorkEventArgs e)
     {
-			var c = Config.LoadConfig();
-			e.Result = Bridge.QueryDevice(c);
+			e.Result = Bridge.QueryDevice(Config.LoadConfig());
 		}
 
 		private void workerQuery_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
