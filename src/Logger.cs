@@ -4,7 +4,7 @@ using System.IO;
 class Logger
 {
     private static readonly string pathAppData = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
-    private static readonly string pathLogFile = Path.Combine(pathAppData, @"TALTEFEN\LenelBridge\log");
+    private static readonly string pathLogFolder = Path.Combine(pathAppData, @"TALTEFEN\LenelBridge\log");
 
     private string last;
 
@@ -41,8 +41,8 @@ class Logger
     {
         // Creates the log folder on each write, so a deleted folder is recreated; one file per
         // local day, e.g. 2024-03-05.log.
-        Directory.CreateDirectory(pathLogFile);
-        using (var sw = File.AppendText(Path.Combine(pathLogFile, GenFilename())))
+        Directory.CreateDirectory(pathLogFolder);
+        using (var sw = File.AppendText(Path.Combine(pathLogFolder, GenFilename())))
         {
             sw.WriteLine("{0}\t{1}" , GenTimestamp(), message);
         }
